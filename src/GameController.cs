@@ -211,6 +211,7 @@ public class GameController : MonoBehaviour
 
 	void Update()
 	{
+		for (int i = 1; i < inpot.Count; i++) inpout(i);
 		if(ani2!=null)slid2.value = ani2.life;
 		if(ani1!=null)slid1.value = ani1.life;
 	}

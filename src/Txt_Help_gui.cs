@@ -56,7 +56,7 @@ public class Txt_Help_gui : MonoBehaviour {
 
 		
 		}else if (doo == Do.score) {
-			txt.text=easy.me.score.ToString();
+			txt.text=GameController.Instance.score.ToString();
 		}else if (doo == Do.life) {
 		}else if (doo == Do.nothing) {
 			

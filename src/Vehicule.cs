@@ -18,7 +18,7 @@ public class vehicule : MonoBehaviour {
 	    // Only the player's vehicle collects bonus pickups; others pass through them.
 	    if(player&&other.tag=="bonus")
 		{
-		  easy.me.take_bonus();
+		  GameController.Instance.take_bonus();
 		  Destroy(other.gameObject);
 		  }
 	}

@@ -8,7 +8,7 @@ public class check_if_can_out : MonoBehaviour {
 
 	}
 	void Update () {
-		if (easy.me.pos_out != null) {
+		if (GameController.Instance.pos_out != null) {
 			
 		}
 		
@@ -17,11 +17,11 @@ public class check_if_can_out : MonoBehaviour {
 
 	void OnTriggerStay(Collider Other )  {
 		
-		if (easy.me.is_on == true) {
+		if (GameController.Instance.is_on == true) {
 			
 			ready=false;
 			
-			easy.me.Control_enter.SetActive(false);
+			GameController.Instance.Control_enter.SetActive(false);
 			
 		}
 		
@@ -29,11 +29,11 @@ public class check_if_can_out : MonoBehaviour {
 
 	void OnTriggerExit(Collider Other )  {
 		
-		if (easy.me.is_on == true) {
+		if (GameController.Instance.is_on == true) {
 			
 			ready=true;
 			
-			easy.me.Control_enter.SetActive(true);
+			GameController.Instance.Control_enter.SetActive(true);
 			
 		}
 		
