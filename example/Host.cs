@@ -209,7 +209,7 @@ public static class Host
                     handlers.OfType<IPointerDownHandler>().ToList().ForEach(h => h.OnPointerDown(new PointerEventData()));
                     handlers.OfType<IPointerUpHandler>().ToList().ForEach(h => h.OnPointerUp(new PointerEventData()));
                     break;
-                case "send": Find(w[1]).SendMessage(w[2], w.Length < 4 ? null : int.TryParse(w[3], out var n) ? n : Number(w[3])); break;
+                case "send": Find(w[1]).SendMessage(w[2], w.Length < 4 ? null : int.TryParse(w[3], out var n) ? n : (object)Number(w[3])); break;
                 case "set":
                     var (part, field) = Find(w[1]).GetComponents<Component>().SelectMany(c => c.GetType().GetFields().Select(f => (c, f))).FirstOrDefault(x => x.f.Name == w[2]);
                     if (field == null) throw new ArgumentException("no field " + w[2]);
