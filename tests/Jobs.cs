@@ -271,6 +271,7 @@ public class Jobs
         var bots = Bots;
         bots[0].transform.position = Find("Grenade(Clone)").transform.position;
         bots[1].transform.position = Find("KillZone").transform.position;
+        bots[2].transform.position = new Vector3(-500, 0, -500);
         Run("wait 0.2");
         Assert.False(bots[0] || bots[1]);
         Assert.Equal(16, Game.ani1.life);
