@@ -110,8 +110,8 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
-        public override string name { get => gameObject.name; set => gameObject.name = value; }
+        public string tag => gameObject.tag;
+        public override string name => gameObject.name;
         internal override bool Dead => gameObject.Dead;
         public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
         public void BroadcastMessage(string methodName, object parameter)
