@@ -218,7 +218,7 @@ namespace UnityEngine
             dt = 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60);
             now += dt;
             frame++;
-            var live = Scene.Where(g => g.activeInHierarchy).SelectMany(g => g.parts).OfType<Behaviour>().Where(b => b.enabled).ToList();
+            var live = Live<Behaviour>().Where(b => b.enabled).ToList();
             var scripts = live.OfType<MonoBehaviour>().ToList();
             foreach (var m in scripts.Where(m => Runs(m) && started.Add(m)))
                 if (Call(m, "Start", null, out var r) && r is IEnumerator e) m.StartCoroutine(e);
@@ -301,15 +301,16 @@ namespace UnityEngine
             return true;
         }
 
+        // The components of type T on active objects in the scene.
+        internal static IEnumerable<T> Live<T>() => Scene.Where(g => g.activeInHierarchy).SelectMany(g => g.parts).OfType<T>();
+
         // Colliders are spheres: overlaps give trigger messages where either is a trigger, and
         // OnCollisionEnter where neither is and one has a Rigidbody, whose velocity moves it.
-        internal static List<Collider> Colliders() => Scene.Where(g => g.activeInHierarchy).SelectMany(g => g.parts).OfType<Collider>().ToList();
-
         static void PhysicsStep()
         {
-            foreach (var b in Scene.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Rigidbody>()).Where(b => b))
+            foreach (var b in Live<Rigidbody>())
                 b.transform.position += b.velocity * dt;
-            var cols = Colliders();
+            var cols = Live<Collider>().ToList();
             var overlaps = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < cols.Count; i++)
                 for (int j = i + 1; j < cols.Count; j++)

@@ -147,7 +147,7 @@ namespace UnityEngine
         public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance)
         {
             var way = direction.normalized * maxDistance;
-            return Engine.Colliders().Where(c =>
+            return Engine.Live<Collider>().Where(c =>
             {
                 var to = c.transform.position - origin;
                 float t = Math.Clamp((to.x * way.x + to.y * way.y + to.z * way.z) / Math.Max(1e-6f, maxDistance * maxDistance), 0, 1);
