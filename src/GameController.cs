@@ -124,6 +124,9 @@ public class GameController : MonoBehaviour
 	}
 	public void finish()
     {
+        // A round ends once: crash may have ended it before the timer runs out.
+        if (active_end) return;
+        active_end = true;
         menu_player.SetActive(false);
         // "Canvas_end" must be a prefab inside a Resources folder.
         Instantiate(Resources.Load("Canvas_end"));
@@ -323,6 +326,7 @@ public class GameController : MonoBehaviour
 	}
 void LateUpdate()
     {
-
+		// One switch a frame: ChangeCam may switch again from the next frame on.
+		canchange = false;
     }
 }

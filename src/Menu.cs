@@ -225,6 +225,7 @@ public class Menu : MonoBehaviour {
 		} else if (nu > 100 && nu <= 150) {
 				Application.LoadLevel("LevelD");
 		} else if (nu > 150) {
+				Application.LoadLevel("LevelD");
 		}
 	}
 	

@@ -44,8 +44,8 @@ public class Promo : MonoBehaviour, IPointerDownHandler
 		
 		WWW www = new WWW( ServerPath + GameID);
 		yield return www;
-		// check for errors
-		if (www.error == null) {
+		// check for errors, and for a reply too short to hold the five parts read below
+		if (www.error == null && www.text.Split(new[] { "###" }, StringSplitOptions.None).Length > 4) {
 			
 			
 			
@@ -83,7 +83,7 @@ public class Promo : MonoBehaviour, IPointerDownHandler
 		yield return loadedtexture;
 		Debug.Log("texture Chargée" ); 
 		
-		if(hasNetwork) {
+		if(hasNetwork && loadedtexture.error == null) {
 			
 			gameObject.GetComponent<RawImage> ().texture = loadedtexture.texture;
 			

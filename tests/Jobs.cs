@@ -330,6 +330,9 @@ public class Jobs
         Assert.Equal(Find("PosOut").transform.position.ToString(), Find("Player").transform.position.ToString());
         Assert.True(Find("ControlPlayer").activeInHierarchy && Find("CamPlayer").activeInHierarchy);
         Assert.False(Find("ControlCar").activeInHierarchy || Find("CamCar").activeInHierarchy);
+        Run("wait 0.1", "send GameController ChangeCam");
+        Assert.True(Game.is_on);
+        Assert.Equal(Find("Car"), Game.ControlledObject);
     }
 
     [Fact]
@@ -360,12 +363,10 @@ public class Jobs
     [Fact]
     public void LevelNumbersLoadTheirScenes()
     {
-        foreach (var (level, scene) in new[] { (20, "Level20"), (21, "LevelA"), (50, "LevelA"), (51, "LevelB"), (100, "LevelC"), (150, "LevelD") })
+        foreach (var (level, scene) in new[] { (20, "Level20"), (21, "LevelA"), (50, "LevelA"), (51, "LevelB"), (100, "LevelC"), (150, "LevelD"), (200, "LevelD") })
         {
             Run("load Menu");
             Assert.Contains("LoadLevel " + scene + "\n", Run("send Menu GolevelNumber " + level));
         }
-        Run("load Menu");
-        Assert.DoesNotContain("LoadLevel", Run("send Menu GolevelNumber 151"));
     }
 }
