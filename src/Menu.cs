@@ -358,9 +358,7 @@ public class Menu : MonoBehaviour {
 			
 			float y =by-hauteurBT * Mathf.RoundToInt (line / ncol);
 			
-			GameObject clone = obj_bouton;
-			
-			GameObject newnomber = Instantiate (clone, new Vector3 (x,y,0),Quaternion.identity) as GameObject;
+			GameObject newnomber = Instantiate (obj_bouton, new Vector3 (x,y,0),Quaternion.identity) as GameObject;
 			
 			newnomber.name=(line+1+page).ToString ();
 			

@@ -30,7 +30,7 @@ public class Menu_info : MonoBehaviour {
 			if (GameManager.me.lvl [int.Parse (gameObject.name)-1]!=0) {
 				bouto.enabled=true;
 				cadena.SetActive(false);
-				txt_level.text=string.Empty+name;
+				txt_level.text=name;
 			}else{
 				bouto.enabled=false;
 				cadena.SetActive(true);
@@ -41,7 +41,7 @@ public class Menu_info : MonoBehaviour {
 		}else{
 			bouto.enabled=true;
 			cadena.SetActive(false);
-			txt_level.text=string.Empty+name;
+			txt_level.text=name;
 		}
 
 

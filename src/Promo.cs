@@ -49,17 +49,15 @@ public class Promo : MonoBehaviour, IPointerDownHandler
 			
 			
 			
-			string  mynombre = www.text;
-			
 			string[] SplitString = new string[1];
 			SplitString[0] = "###";
 			
-			ArrayList tes = new ArrayList(mynombre.Split(SplitString,StringSplitOptions.None));
-			AutoPromoMarketUrl = tes[1] as string;
-			AutoPromoPicture = tes[2] as string;
-			CurrentAdNetwork = tes[3] as string;
-			ModeAgressif = tes[4] as string;
-			//Ignore tes[5], cela correspond à la catégorie de l'Appli - je m'en passe
+			string[] parts = www.text.Split(SplitString,StringSplitOptions.None);
+			AutoPromoMarketUrl = parts[1];
+			AutoPromoPicture = parts[2];
+			CurrentAdNetwork = parts[3];
+			ModeAgressif = parts[4];
+			//Ignore parts[5], cela correspond à la catégorie de l'Appli - je m'en passe
 			
 			StartCoroutine(loadDistantPromoPic());
 			

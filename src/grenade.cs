@@ -21,14 +21,14 @@ public class grenade : MonoBehaviour {
         yield return new WaitForSeconds(1);
         yield return new WaitForSeconds(1);
         // It explodes 3 s after launch, which is 3.3 s after it spawned.
-        var boom = (GameObject)Instantiate(GameController.Instance.explosion, transform.position, Quaternion.identity);
+        Instantiate(GameController.Instance.explosion, transform.position, Quaternion.identity);
         // A radius-20 sphere is swept 20 units upward. Each collider hit gets takedmg(50), so an
         // object with several colliders is damaged once per collider.
         RaycastHit[] hitall = Physics.SphereCastAll(transform.position, 20, transform.up, 20);
         Debug.Log("hitgrenade" + hitall.Length);
         for (int i = 0; i < hitall.Length; ++i)
             {
-                hitall[i].collider.gameObject.transform.gameObject.SendMessage("takedmg", 50, SendMessageOptions.DontRequireReceiver);
+                hitall[i].collider.gameObject.SendMessage("takedmg", 50, SendMessageOptions.DontRequireReceiver);
             }
 		Destroy(gameObject);
     }
