@@ -155,7 +155,7 @@ public class GameController : MonoBehaviour
 		car = obi;
 		ControlledObject = obi;
 		obi.name = "Perso";
-		// Marks this pad as playing, so pressing Start in inpout does not spawn a second
+		// Marks this pad as playing, so pressing Start in read_input does not spawn a second
 		// character. Start passes 1, so inpot needs at least two entries.
 		inpot[iam_int].play = true;
 		if(rand)
@@ -214,7 +214,7 @@ public class GameController : MonoBehaviour
 
 	void Update()
 	{
-		for (int i = 1; i < inpot.Count; i++) inpout(i);
+		for (int i = 1; i < inpot.Count; i++) read_input(i);
 		if(ani2!=null)slid2.value = ani2.life;
 		if(ani1!=null)slid1.value = ani1.life;
 	}
@@ -265,9 +265,9 @@ public class GameController : MonoBehaviour
 	public void take_bonus()
 	{
 		// sprite must not be empty. The same image is used for the normal and pressed states.
-		int ok = Random.Range(0, sprite.Length);
-		bt_boost.normalSprite = sprite[ok];
-		bt_boost.pressedSprite = sprite[ok];
+		int index = Random.Range(0, sprite.Length);
+		bt_boost.normalSprite = sprite[index];
+		bt_boost.pressedSprite = sprite[index];
 		bt_boost.activated = true;
 		bt_boost.visible = true;
 		son_take_bonus.Play();
@@ -279,7 +279,7 @@ public class GameController : MonoBehaviour
 	/// Every axis and button name, such as "L_XAxis_1" or "big_L1" (no underscore), must exist in
 	/// the Input Manager, or GetAxisRaw and GetButton throw. The index iam must be valid in inpot.
 	/// </summary>
-	public void inpout(int iam)
+	public void read_input(int iam)
 	{
 		inpot[iam].LeftStickX = Input.GetAxisRaw("L_XAxis_" + iam);
 		inpot[iam].LeftStickY = Input.GetAxisRaw("L_YAxis_" + iam);

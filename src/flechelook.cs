@@ -20,8 +20,8 @@ public class flechelook : MonoBehaviour {
             Vector3 relative = GameController.Instance.ControlledObject.transform.InverseTransformPoint(Target);
             // Gives the angle from the controlled object's forward direction, positive to its
             // right. It is negated because UI z rotation turns counterclockwise.
-            float pastt = Mathf.Atan2(relative.x, relative.z) * Mathf.Rad2Deg;
-            vec.z = -pastt;
+            float angle = Mathf.Atan2(relative.x, relative.z) * Mathf.Rad2Deg;
+            vec.z = -angle;
             rec.eulerAngles = vec;
             img.enabled = true;
         }
